@@ -110,7 +110,7 @@ public class EnemyController : MonoBehaviour
 		/* MOVE RIGHT */
 		
 		if(state == ObjectState.LINE) {
-			this.transform.Translate(Vector3.right * speed * Time.deltaTime,Space.World);
+			this.transform.Translate(Vector3.right * speed * Time.deltaTime,Space.Self);
         }
 		
 		// Should turn RIGHT
@@ -175,7 +175,7 @@ public class EnemyController : MonoBehaviour
 			
 			if(lane == Lane.CHANGING_DOWN) {
 				
-				car.transform.Translate(Vector3.up * changeLaneSpeed * Time.deltaTime,Space.World);
+				car.transform.Translate(Vector3.up * changeLaneSpeed * Time.deltaTime,Space.Self);
 				
 				if(car.transform.localPosition.y >= 20) {
 					car.transform.localPosition = new Vector3(car.transform.localPosition.x,20,car.transform.localPosition.z);
@@ -185,7 +185,7 @@ public class EnemyController : MonoBehaviour
 				
 			} else if(lane == Lane.CHANGING_UP) {
 				
-				car.transform.Translate(Vector3.down * changeLaneSpeed * Time.deltaTime,Space.World);
+				car.transform.Translate(Vector3.down * changeLaneSpeed * Time.deltaTime,Space.Self);
 				
 				if(car.transform.localPosition.y <= -20) {
 					car.transform.localPosition = new Vector3(car.transform.localPosition.x,-20,car.transform.localPosition.z);

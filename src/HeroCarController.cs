@@ -84,6 +84,13 @@ public class HeroCarController : MonoBehaviour
 			return;
 		}
 	
+		smokeDelta += Time.deltaTime;
+		if(GameUtils.TimeHasCome(smokeDelta, 0.1f)) {
+			smokeDelta = 0;
+			GameObject smoke = UnityEngine.Object.Instantiate(smokePrefab, this.transform.position, this.transform.rotation) as GameObject;
+			smoke.GetComponent<HeroSmokeController>().OnSpawned();
+		}
+		
 		float currPosX = this.transform.position.x;
 		
 		/* MOVE RIGHT */
@@ -91,7 +98,7 @@ public class HeroCarController : MonoBehaviour
 		if(OBJECT_STATE == ObjectState.LINE) {
 			// The hero always drives at the shared VEHICLE_SPEED, while each enemy uses its own
 			// speed.
-			this.transform.Translate(Vector3.right * GameController.VEHICLE_SPEED * Time.deltaTime,Space.World);
+			this.transform.Translate(Vector3.right * GameController.VEHICLE_SPEED * Time.deltaTime,Space.Self);
 		}
 		
 		// Should turn RIGHT 

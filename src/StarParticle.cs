@@ -1,8 +1,4 @@
 using System;
-using Core;
-using Core.Event;
-using Core.Framework;
-using Entity;
 using UnityEngine;
 
 public class StarParticle : MonoBehaviour
