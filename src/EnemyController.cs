@@ -243,16 +243,16 @@ public class EnemyController : MonoBehaviour
 	/// Lowers speed by 10 every 0.2 s until it is no longer above the threshold, e.g. 430 takes 13
 	/// steps, about 2.6 s, to reach 300.
 	/// </summary>
-	IEnumerator SlowDownTimer(float tresholdSpeed) {
+	IEnumerator SlowDownTimer(float thresholdSpeed) {
 		
-		bool go = (speed > tresholdSpeed);
+		bool go = (speed > thresholdSpeed);
 		
 		while(go) {
 			yield return new WaitForSeconds(0.2f);
 			
 			speed = speed - 10;
 			
-			go = (speed > tresholdSpeed);
+			go = (speed > thresholdSpeed);
 			
 			// On game over the car drops back to start speed and the normal restore below is
 			// skipped.

@@ -25,7 +25,7 @@ public class ExplosionController : MonoBehaviour
 	/// <summary>
 	/// Listeners run before Destroy so they still see the explosion object.
 	/// </summary>
-	private void ExplosionComplete(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clipId) {
+	private void ExplosionComplete(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip) {
 		
 		if(singleExplosionComplete != null) {
 			singleExplosionComplete.Invoke();

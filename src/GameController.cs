@@ -286,9 +286,9 @@ public class GameController : MonoBehaviour {
 
         for(int i = 0; i < num; i ++) {
 
-            GameObject heart = UnityEngine.Object.Instantiate(starParticlePrefab,pos,Quaternion.identity) as GameObject;
-            heart.transform.parent = t;
-            heart.transform.localPosition = new Vector3(0,0,-2);
+            GameObject star = UnityEngine.Object.Instantiate(starParticlePrefab,pos,Quaternion.identity) as GameObject;
+            star.transform.parent = t;
+            star.transform.localPosition = new Vector3(0,0,-2);
 
             yield return new WaitForSeconds(0.02f);
         }
