@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class ExplosionController : MonoBehaviour
@@ -14,7 +13,7 @@ public class ExplosionController : MonoBehaviour
 		spriteAnimator = this.GetComponent<tk2dSpriteAnimator>();
 		// The tk2d completion callback is replaced, not added to, so this is the only listener on
 		// the animator.
-		spriteAnimator.AnimationCompleted = new Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip>(ExplosionComplete);
+		spriteAnimator.AnimationCompleted = ExplosionComplete;
 		
 	}
 	

@@ -182,9 +182,7 @@ public class GameController : MonoBehaviour {
 	}
 	
 	public static bool ChangeLaneByGroup() {
-		bool rand = GameUtils.RandBool();
-
-		return rand;
+		return GameUtils.RandBool();
 	}
 
 	public void TriggerUngroup() {
@@ -273,13 +271,9 @@ public class GameController : MonoBehaviour {
 
         GameObject newRecord = GameObject.Find("new_record");
         
-        Vector3 pos = newRecord.transform.localPosition;
-        Transform t = newRecord.transform;
         // Spawns 20 stars 0.02 s apart, about 0.4 s in total, each parented to the "new_record"
         // object.
-        int num = 20;
-
-        StartCoroutine(SpawnStarsTimer(pos,t,num));
+        StartCoroutine(SpawnStarsTimer(newRecord.transform.localPosition,newRecord.transform,20));
     }
 
     private IEnumerator SpawnStarsTimer (Vector3 pos, Transform t, int num) {

@@ -68,9 +68,7 @@ public class GameUtils
 	public static bool RandBool(){
 
 		// The draw never returns exactly 50, so true and false each come up about half the time.
-		float rand = UnityEngine.Random.Range(0.0f,100.0f);
-
-		return rand > 50.0f;
+		return UnityEngine.Random.Range(0.0f,100.0f) > 50.0f;
 	}
 	
 }

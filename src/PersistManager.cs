@@ -4,8 +4,7 @@ public class PersistManager
 {
 
 	public static int GetBestPoints(){
-		int bestPoints = PlayerPrefs.GetInt("best_points",0);
-		return bestPoints;
+		return PlayerPrefs.GetInt("best_points",0);
 	}
 
 	public static void SetBestPoints(int newBestPoints){
