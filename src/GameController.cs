@@ -32,7 +32,7 @@ public class GameController : MonoBehaviour {
 	public static bool INTERSTITIAL_ENABLED = true;
 
 	public static float START_VEHICLE_SPEED = 400f;
-	public static float VEHICLE_SPEED = 400f;
+	public static float VEHICLE_SPEED = START_VEHICLE_SPEED;
 	public static float ENEMY_CHANGE_LANE_SPEED = 80f;
 	
 	public static GameState GAME_STATE;
